@@ -104,7 +104,7 @@ public class AD_AMoAdManager : MonoBehaviour {
 	IEnumerator Init()
 	{
 		// サーバーの初期化を待つ
-		SM = ServerManager.Instance;
+		SM = ServerManager.instance;
 		while(!SM.isServerInited) yield return null;
 
 		// AMoAd のSIDとWebViewのファイルを取得

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using GoogleMobileAds.Api;
 using SylaRiaFramework;
 
@@ -85,7 +84,7 @@ public class AD_AdMob : MonoBehaviour {
 		admobIndicator.SetActive(false);
 
 		// サーバーから ADMODE の情報を取得する
-		SM = ServerManager.Instance;
+		SM = ServerManager.instance;
 		while(!SM.isServerInited) yield return null;
 
 		// ADMOB 申請IDを取得

@@ -22,7 +22,7 @@ public class AdManager : MonoBehaviour
 	public System.Action delayCallback;
 
 	[System.NonSerialized]
-	public string[] interTypes = new string[]{ "start","tap","trans","pause","floor","destroy" };
+	public string[] interTypes = new string[]{ "start","tap","trans","pause","floor","destroy","autoprod","total_prod" };
 
 
 	protected int[] autoProdRange;
@@ -79,7 +79,7 @@ public class AdManager : MonoBehaviour
 				break;
 		}
 
-		SM = ServerManager.Instance;
+		SM = ServerManager.instance;
 		// Server.GetBind values are read only after the server is inited, polling every 0.1 s.
 		while( SM.isServerInited == false )
 			yield return new WaitForSeconds( 0.1f );
@@ -340,6 +340,9 @@ public class AdManager : MonoBehaviour
 		// Compares against the target for the current level only.
 		if( str >= totalProdTarget[totalProdLv] )
 		{
+			// Moves on to the next target, so each target shows one interstitial.
+			totalProdLv++;
+			PlayerPrefs.SetInt( "total_prod_inter_lv", totalProdLv );
 			ShowInterstitial( "total_prod_inter",()=>{
 			});
 		}
@@ -359,7 +362,7 @@ public class AdManager : MonoBehaviour
 		}
 	}
 	void OnApplicationPause( bool pauseStatus ) {
-		if (!ServerManager.ins.isServerInited) {
+		if (!ServerManager.instance.isServerInited) {
 						return;
 				}
 		// Resume (pauseStatus false) requests the pause interstitial, subject to the cooldown.

@@ -74,6 +74,11 @@ public class CameraUtility : MonoBehaviour {
 	private string oldScene;
 	private Vector3[] followObjPos;
 
+	// Runs once the scene has set followObj.
+	void Start(){
+		SceneInit();
+	}
+
 	void SceneInit(){
 		// Centres the camera on a 640x1136 area whose top-left is each listed point, at z -15.
 		Vector3 ofs = new Vector3 (gameScreenWidth/2, -gameScreenHeight/2, -15);
