@@ -8,9 +8,9 @@ public class WebViewObject : MonoBehaviour
 	public string url;
 	public int[] margins;
 	public bool visibility;
-	private Action<string> callback;
 
-	public void Init( Action<string> callback, bool transparent ) { this.callback = callback; }
+	// No page runs here, so nothing calls back.
+	public void Init( Action<string> callback, bool transparent ) { }
 	public void SetMargins( int left, int top, int right, int bottom ) { margins = new int[]{ left, top, right, bottom }; }
 	public void SetVisibility( bool visibility )
 	{
