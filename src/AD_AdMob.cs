@@ -140,8 +140,8 @@ public class AD_AdMob : MonoBehaviour {
 				// zero. With a 3 second timeout it runs for about 100 frames, whatever the frame
 				// rate.
 				timeoutTimer -= 0.03f;
-				// Gives up on timeout or when the device is offline, unpauses the game and
-				// destroys this ad. It is not reloaded here.
+				// Gives up on timeout or when the device is offline, unpauses the game,
+				// destroys this ad and requests a new one for the type (start_inter excepted).
 				if(timeoutTimer <= 0||Application.internetReachability==NetworkReachability.NotReachable) {
 					nowInterKey = string.Empty;
 					admobIndicator.SetActive(false);
@@ -149,6 +149,9 @@ public class AD_AdMob : MonoBehaviour {
 					isInterstitialShow = false;
 					Time.timeScale = 1;
 					interstitial[AdManager.ins.interstitial_type].Destroy();
+					if(AdManager.ins.interstitial_type != "start_inter") {
+						RequestInterStitial(AdManager.ins.interstitial_type);
+					}
 					if(!isIndicatorCheck) {
 						admobIndicator.SetActive(false);
 					}
@@ -214,8 +217,9 @@ public class AD_AdMob : MonoBehaviour {
 		// Load an interstitial ad.
 		newInter.LoadAd(createAdRequest());
 
-		// Replacing the entry lets the used ad be picked up on the next load.
+		// The used ad is destroyed and replaced by the new one.
 		if(interstitial.ContainsKey(key)) {
+			interstitial[key].Destroy();
 			interstitial[key] = newInter;
 		} else {
 			interstitial.Add(key, newInter);

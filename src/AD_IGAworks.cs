@@ -180,10 +180,11 @@ public class AD_IGAWorks : MonoBehaviour{
 	
 	/// <summary>
 	/// Handlers are removed before the SDK is destroyed so that no callback reaches a destroyed
-	/// object. A duplicate destroyed in Awake still runs this method, with all of its ads null.
+	/// object. A duplicate destroyed in Awake leaves the SDK to the surviving instance.
 	/// </summary>
 	void OnDestroy()
 	{
+		if (instance != this) return;
 		if (bannerAd != null) {
 			bannerAd.OnBannerAdReceiveSuccess -= OnBannerAdReceiveSuccess;
 			bannerAd.OnBannerAdReceiveFailed -= OnBannerAdReceiveFailed;

@@ -220,11 +220,13 @@ public class AdManager : MonoBehaviour
 			if( interDeactiveTimer > 0 )
 			{
 				delayCallback();
+				delayCallback = null;
 				return;
 			}
 			else if( Server.GetBind( "admode_inter" ,0 )  != "1" )
 			{
 				delayCallback();
+				delayCallback = null;
 				return;
 			}
 			
@@ -273,7 +275,10 @@ public class AdManager : MonoBehaviour
 		{
 			Debug.Log( "Show Interstitial AMoAd");
 			if( callback != null )
+			{
 				callback();
+				delayCallback = null;
+			}
 			AD_AMoAdManager.ins.ShowInterstitial();
 		}else if( rateAdmob+rateAMoAdNative <= r && r < rateAdmob+rateAMoAdNative+rateAMoAdWeb )
 		{
@@ -285,6 +290,7 @@ public class AdManager : MonoBehaviour
 			Debug.Log( "Show Interstitial ChartBoost");
 			if( delayCallback != null )
 				delayCallback();
+			delayCallback = null;
 		}
 	}
 	public void HideBanner()

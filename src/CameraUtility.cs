@@ -33,8 +33,8 @@ public class CameraUtility : MonoBehaviour {
 		fixHeight = Screen.height;
 
 		// カメラ設定
-		int w = portrait ? fixHeight : fixWidth;
-		int h = portrait ? fixWidth : fixHeight;
+		float w = portrait ? gameScreenWidth : gameScreenHeight;
+		float h = portrait ? gameScreenHeight : gameScreenWidth;
 
 		fixedCamera = GetComponent<Camera>();
 		fixedCamera.rect = calc_aspect (w, h, out resolutionScale);

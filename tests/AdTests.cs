@@ -94,6 +94,8 @@ public class AdTests : SceneTest
 		// Within the 1 s cooldown the callback runs at once, and a request without one is dropped.
 		AdManager.ins.ShowInterstitial( "tap_inter", () => calls++ );
 		Assert.Equal( 2, calls );
+		AdManager.ins.HideInterstitial();
+		Assert.Equal( 2, calls );
 		AdManager.ins.ShowInterstitial( "tap_inter" );
 		Assert.Equal( "pause_inter", AdManager.ins.interstitial_type );
 		Player.Run( 1.1f );
@@ -125,10 +127,12 @@ public class AdTests : SceneTest
 	}
 
 	[Fact]
-	public void AdMobGivesUpAnUnloadedInterstitialAtTheTimeoutAndUnfreezes()
+	public void AdMobGivesUpAnUnloadedInterstitialAtTheTimeoutUnfreezesAndRequestsItAgain()
 	{
 		GameServer.binds["admob_autoprod_inter"] = new string[]{ "" };
 		Start();
+		// The network answers from now on, but the ad that failed is not loaded.
+		AD_AdMob.ins.interstitialID["autoprod_inter"] = "admob-autoprod";
 		AdManager.ins.ShowInterstitial( "autoprod_inter" );
 		Player.Run( Player.frameTime );
 		Assert.Equal( 0, Time.timeScale );
@@ -137,6 +141,10 @@ public class AdTests : SceneTest
 		Assert.Equal( 1, Time.timeScale );
 		Assert.False( AD_AdMob.ins.admobIndicator.activeSelf );
 		Assert.False( AD_AdMob.ins.isInterstitialShow );
+		// The given-up ad was requested again, so the next show has it.
+		Player.Run( 1.1f );
+		AdManager.ins.ShowInterstitial( "autoprod_inter" );
+		Assert.Contains( "AdMob interstitial shown: admob-autoprod", Output( () => Player.Run( Player.frameTime ) ) );
 	}
 
 	[Fact]

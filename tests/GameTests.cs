@@ -45,6 +45,9 @@ public class GameTests : SceneTest
 		output = Output( () => Player.Pause( 60 ) );
 		Assert.Contains( "endSession", IgaworksUnityPluginAOS.events );
 		Assert.True( IgaworksUnityPluginAOS.sessionOpen );
+		// A second scene's copy is destroyed at once and leaves the SDK running.
+		new GameObject( "AD_IGAWorks" ).AddComponent<AD_IGAWorks>();
+		Assert.True( DraraVoPlugin.inited );
 		UnityEngine.Object.Destroy( AD_IGAWorks.instance.gameObject );
 		Assert.False( DraraVoPlugin.inited );
 		ErrorResult error = null;
@@ -109,9 +112,9 @@ public class GameTests : SceneTest
 public class CameraTests : SceneTest
 {
 	[Theory]
-	[InlineData( 720, 1600, 0, 0.1006, 1, 0.7988 )]
-	[InlineData( 768, 1024, 0.1244, 0, 0.7512, 1 )]
-	public void LetterboxKeepsTheDesignAspectWithBarsOnTheLongSide( int width, int height, double x, double y, double w, double h )
+	[InlineData( 720, 1600, 0, 0.1006, 1, 0.7988, 1.125 )]
+	[InlineData( 768, 1024, 0.1244, 0, 0.7512, 1, 0.9014 )]
+	public void LetterboxKeepsTheDesignAspectWithBarsOnTheLongSide( int width, int height, double x, double y, double w, double h, double scale )
 	{
 		Player.Reset();
 		Screen.width = width;
@@ -122,6 +125,7 @@ public class CameraTests : SceneTest
 		Assert.Equal( y, rect.y, 3 );
 		Assert.Equal( w, rect.width, 3 );
 		Assert.Equal( h, rect.height, 3 );
+		Assert.Equal( scale, CameraUtility.resolutionScale, 3 );
 	}
 
 	[Fact]
