@@ -9,7 +9,7 @@ using SylaRiaFramework;
 public class CARewardManager : MonoBehaviour
 {
 	public static CARewardManager instance = null;
-	private WebViewObject w;
+	private WebViewObject webview;
 	public GameObject Obj_BackApp;
 
 	void Start()
@@ -29,7 +29,7 @@ public class CARewardManager : MonoBehaviour
 		// Set before the early return, so it is recorded even when the view is already open.
 		PlayerPrefs.SetInt("car",1);
 		// Unity's null check treats a destroyed view as null, so a new view can open after close.
-		if (w != null ) return;
+		if (webview != null ) return;
 		string protocol = "https://";
 		string domain = "car.mobadme.jp";
 		string path = "/spg/spnew/";
@@ -37,41 +37,41 @@ public class CARewardManager : MonoBehaviour
 		string media_id = "YOUR_CA_REWARD_MEDIA_ID";
 		string api_key = Server.GetBind("careward_api_key",0);
 		string uniqueId = SystemInfo.deviceUniqueIdentifier;
-		System.Security.Cryptography.SHA1 sha512 = new System.Security.Cryptography.SHA1CryptoServiceProvider();
+		System.Security.Cryptography.SHA1 sha1 = new System.Security.Cryptography.SHA1CryptoServiceProvider();
 		System.Text.UTF8Encoding objUTF8 = new System.Text.UTF8Encoding();
 		// Hash of device id plus API key, written as lowercase hex with two digits per byte. It is
 		// sent as crypt next to user_id.
-		byte[] sha512Bytes = sha512.ComputeHash(objUTF8.GetBytes(uniqueId + api_key));
+		byte[] sha1Bytes = sha1.ComputeHash(objUTF8.GetBytes(uniqueId + api_key));
 		System.Text.StringBuilder crypt = new System.Text.StringBuilder();
-		for (int i = 0; i < sha512Bytes.Length; i++)
+		for (int i = 0; i < sha1Bytes.Length; i++)
 		{
-			crypt.Append(string.Format("{0,0:x2}", sha512Bytes[i]));
+			crypt.Append(string.Format("{0,0:x2}", sha1Bytes[i]));
 		}
-		string sha512str = crypt.ToString();
+		string sha1str = crypt.ToString();
 
 		Obj_BackApp.SetActive(true);
-		w = (new GameObject("WebViewObject")).AddComponent<WebViewObject>();
-		DontDestroyOnLoad(w);
-		w.Init((string msg) => {
+		webview = (new GameObject("WebViewObject")).AddComponent<WebViewObject>();
+		DontDestroyOnLoad(webview);
+		webview.Init((string msg) => {
 		}, false);
 		
-		w.SetVisibility(true);
-		w.SetMargins(0,80,0,0);
-		w.LoadURL(protocol + domain + path + media_id + "/" + ads_id + "/index.php?user_id=" + uniqueId + "&crypt=" + sha512str ,"ca");
+		webview.SetVisibility(true);
+		webview.SetMargins(0,80,0,0);
+		webview.LoadURL(protocol + domain + path + media_id + "/" + ads_id + "/index.php?user_id=" + uniqueId + "&crypt=" + sha1str ,"ca");
 	}
 	public void OnClose()
 	{
 		ServerManager.instance.ChipAPI( "car" ,0,(res)=>{
 				});
 		Obj_BackApp.SetActive(false);
-		Destroy( w.gameObject );
+		Destroy( webview.gameObject );
 	}
 	void OnApplicationPause( bool pauseStatus ) {
 		if( pauseStatus )
 		{
 			Obj_BackApp.SetActive(false);
-			if( w != null )
-				Destroy( w.gameObject );
+			if( webview != null )
+				Destroy( webview.gameObject );
 
 		}else
 		{
