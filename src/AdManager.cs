@@ -337,14 +337,14 @@ public class AdManager : MonoBehaviour
 			}
 		}
 	}
-	public void ShowTotalProdInter( double str ,System.Action<string> callback )
+	public void ShowTotalProdInter( double totalProd ,System.Action<string> callback )
 	{
 		if( totalProdTarget == null )
 			return ;
 		if( totalProdTarget.Length <= totalProdLv )
 			return ;
 		// Compares against the target for the current level only.
-		if( str >= totalProdTarget[totalProdLv] )
+		if( totalProd >= totalProdTarget[totalProdLv] )
 		{
 			// Moves on to the next target, so each target shows one interstitial.
 			totalProdLv++;

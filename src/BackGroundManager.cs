@@ -83,8 +83,8 @@ public class BackGroundManager : MonoBehaviour
 			
 			
 			// Offline gold needs the server time first. If that request fails, nothing is granted.
-			StartCoroutine( ServerManager.instance.GetNowTime( (res2)=>{
-				if( res2 == true )			
+			StartCoroutine( ServerManager.instance.GetNowTime( (res)=>{
+				if( res == true )			
 				{
 					OnBackGroundCalc();
 					
@@ -127,7 +127,7 @@ public class BackGroundManager : MonoBehaviour
 				if( getProd > 0 ){
 					App.AddProd( getProd );
 					DialogManager.instance.SetLabel( "YES","NO","CLOSE" );
-					DialogManager.instance.ShowSubmitDialog( string.Format( App.GetLang("get_prod_mes") ,App.doubleRep( getProd,10,0 )), (res2)=>{
+					DialogManager.instance.ShowSubmitDialog( string.Format( App.GetLang("get_prod_mes") ,App.doubleRep( getProd,10,0 )), (res)=>{
 							
 					});
 				}
