@@ -15,8 +15,8 @@ public class CameraUtility : MonoBehaviour {
 	public static float resolutionScale = -1f;	
 	public static CameraUtility instance;
 
-	private int fixWidth;     // 現在;の画面サイズ
-	private int fixHeight;    // 現在;の画面サイズ
+	private int fixWidth;     // 現在の画面サイズ
+	private int fixHeight;    // 現在の画面サイズ
 	private Camera fixedCamera;
 	private bool portrait = true;    // TRUEが縦画面、FALSEが横画面
 
@@ -43,7 +43,7 @@ public class CameraUtility : MonoBehaviour {
 	// Aspectの計算
 	private Rect calc_aspect(float width , float height , out float res_scale){
 		float gameAspect = gameScreenWidth / gameScreenHeight;
-		float screenAspect = (float)Screen.width / (float)Screen.height;
+		float screenAspect = (float)Screen.width / Screen.height;
 		// f below 1 means the screen is narrower than the design, giving bars top and bottom. A
 		// 640x960 screen gives f 1.18, so width 0.845 and x 0.078 with side bars.
 		float f = screenAspect / gameAspect;
